@@ -1,5 +1,6 @@
 // The start: a short game in the host's part. It creates the scripts and runs frames through the engine stand-in.
 // Usage: dotnet run --project example -- ITEM "MESSAGE"
+using System;
 using UnityEngine;
 
 public static class Program
@@ -9,7 +10,15 @@ public static class Program
 		InnerActive.create();
 		InnerActive.show = true;
 
-		for (int frame = 0; frame < 60; frame++)
+		InAppPurchase purchase = InAppPurchase.create(args[0]);
+		purchase.Purchased += (sender, answer) =>
+		{
+			Console.WriteLine("Purchased: " + answer.result + ": " + answer.explanation);
+			purchase.Close();
+			purchase = null;
+		};
+
+		while (purchase != null)
 			PlayerLoop.RunFrame();
 
 		InnerActive.show = false;

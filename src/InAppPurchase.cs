@@ -56,12 +56,13 @@ public class InAppPurchase : MonoBehaviour
     public event EventHandler<PurchaseEventArgs> Purchased;
     #endregion
 	
-	bool useRestore = true;
+	static bool useRestore;
 	
 	#region [public] create
     public static InAppPurchase create(string sItem)
     {
         item = sItem;
+        useRestore = true;
         GameObject obj = (GameObject)Instantiate(Resources.Load("InAppPurchase"));
         InAppPurchase iap = (InAppPurchase)obj.GetComponent(typeof(InAppPurchase));
         return iap;
@@ -70,9 +71,9 @@ public class InAppPurchase : MonoBehaviour
 	public static InAppPurchase create(string sItem, bool isRestorable)
     {
         item = sItem;
+        useRestore = isRestorable;
         GameObject obj = (GameObject)Instantiate(Resources.Load("InAppPurchase"));
         InAppPurchase iap = (InAppPurchase)obj.GetComponent(typeof(InAppPurchase));
-		iap.useRestore = isRestorable;
         return iap;
     }
     #endregion

@@ -1,5 +1,5 @@
 // Stand-in for the device side: the activity, and the Java plug-ins with the services behind them
-// (the InnerActive ad service), reached by their Java names through the JNI replacement (JNI.cs).
+// (billing, the InnerActive ad service), reached by their Java names through the JNI replacement (JNI.cs).
 using System;
 using android.app;
 
@@ -35,6 +35,36 @@ namespace com.inneractive
 		{
 			this.visibility = visibility;
 			Console.WriteLine("InnerActive banner: " + (visibility == 0 ? "shown" : "hidden"));
+		}
+	}
+}
+
+namespace com.inapppurchase
+{
+	// The billing plug-in with the billing service's stand-in: unpaid unless a test's own call sets another answer.
+	public class InAppPurchase
+	{
+		public static int answer = 3; // RESULT_BILLING_UNAVAILABLE
+		int status = 7; // RESULT_NO: no answer yet
+
+		public static void init(Activity activity)
+		{
+		}
+
+		public void Purchase(string item, string restore)
+		{
+			status = answer;
+			Console.WriteLine("Billing: " + item + ", restore " + restore + ", answer " + answer);
+		}
+
+		public int GetResponseStatus()
+		{
+			return status;
+		}
+
+		public void Close()
+		{
+			Console.WriteLine("Billing: closed");
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.IO;
 using com.inneractive;
 using UnityEngine;
 using Xunit;
+using Billing = com.inapppurchase.InAppPurchase;
 
 // One class: the stand-ins hold static state, so the tests run one after another.
 public class Tests
@@ -10,6 +11,18 @@ public class Tests
 	public Tests()
 	{
 		Application.platform = RuntimePlatform.Android;
+		Billing.answer = 3;
+	}
+
+	// The answers to a purchase over 55 fixed steps (1.1 s), then closes it.
+	static string Answers(InAppPurchase purchase)
+	{
+		string answers = null;
+		purchase.Purchased += (sender, answer) => answers += answer.result + ": " + answer.explanation;
+		for (int frame = 0; frame < 55; frame++)
+			PlayerLoop.RunFrame();
+		purchase.Close();
+		return answers;
 	}
 
 	static string Output(Action action)
@@ -39,6 +52,31 @@ public class Tests
 		Assert.Equal(0, facade.visibility);
 		InnerActive.show = false;
 		Assert.Equal(4, facade.visibility);
+	}
+
+	[Fact]
+	public void UnpaidPurchaseFailsAfterASecondAndCloses()
+	{
+		string answers = null;
+		string output = Output(() => answers = Answers(InAppPurchase.create("gold-pack")));
+		Assert.Equal("Failed: Sorry, billing is unavailable. Please, try later.", answers);
+		Assert.EndsWith("Billing: closed\n", output);
+	}
+
+	[Fact]
+	public void PurchaseAnswerOkSucceedsAndNoAnswerGivesNoEvent()
+	{
+		Billing.answer = 0;
+		Assert.Equal("Success: Thank you for purchasing, the upgrade has completed successfully", Answers(InAppPurchase.create("gold-pack")));
+		Billing.answer = 7;
+		Assert.Null(Answers(InAppPurchase.create("gold-pack")));
+	}
+
+	[Fact]
+	public void PurchaseSendsTheRestoreFlagGiven()
+	{
+		Assert.Contains("gold-pack, restore False", Output(() => InAppPurchase.create("gold-pack", false).Close()));
+		Assert.Contains("gold-pack, restore True", Output(() => InAppPurchase.create("gold-pack").Close()));
 	}
 
 	[Fact]
