@@ -18,7 +18,18 @@ public static class Program
 			purchase = null;
 		};
 
-		while (purchase != null)
+		Facebook facebook = Facebook.create();
+		void Answered(string answer)
+		{
+			Console.WriteLine("Facebook: " + answer);
+			facebook.close();
+			facebook = null;
+		}
+		facebook.onPosted += sender => Answered("onPosted");
+		facebook.onFailed += sender => Answered("onFailed");
+		facebook.post(args[1]);
+
+		while (purchase != null || facebook != null)
 			PlayerLoop.RunFrame();
 
 		InnerActive.show = false;

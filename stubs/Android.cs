@@ -1,5 +1,5 @@
 // Stand-in for the device side: the activity, and the Java plug-ins with the services behind them
-// (billing, the InnerActive ad service), reached by their Java names through the JNI replacement (JNI.cs).
+// (billing, Facebook, the InnerActive ad service), reached by their Java names through the JNI replacement (JNI.cs).
 using System;
 using android.app;
 
@@ -65,6 +65,68 @@ namespace com.inapppurchase
 		public void Close()
 		{
 			Console.WriteLine("Billing: closed");
+		}
+	}
+}
+
+namespace com.sm.plugins
+{
+	public class FacebookSettings
+	{
+		public string appID, imgUrl, caption, description, name, link, message;
+
+		public void setAppID(string value)
+		{
+			appID = value;
+		}
+
+		public void setImgUrl(string value)
+		{
+			imgUrl = value;
+		}
+
+		public void setCaption(string value)
+		{
+			caption = value;
+		}
+
+		public void setDescription(string value)
+		{
+			description = value;
+		}
+
+		public void setName(string value)
+		{
+			name = value;
+		}
+
+		public void setLink(string value)
+		{
+			link = value;
+		}
+
+		public void setMessage(string value)
+		{
+			message = value;
+		}
+	}
+
+	// The Facebook service's stand-in: keeps the post; state 0 in process, 1 posted, 2 failed (a test may set it).
+	public class FacebookFacade
+	{
+		public static int state;
+		public static FacebookSettings posted;
+
+		public static void Post(Activity activity, FacebookSettings settings)
+		{
+			posted = settings;
+			state = 1;
+			Console.WriteLine("Facebook post: " + settings.name + ", " + settings.link + ", " + settings.message);
+		}
+
+		public static int getState()
+		{
+			return state;
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using com.inneractive;
+using com.sm.plugins;
 using UnityEngine;
 using Xunit;
 using Billing = com.inapppurchase.InAppPurchase;
@@ -39,6 +40,17 @@ public class Tests
 			Console.SetOut(console);
 		}
 		return output.ToString();
+	}
+
+	// Which of onPosted and onFailed a frame fires, then closes the Facebook object.
+	static string Answer(Facebook facebook)
+	{
+		string answer = null;
+		facebook.onPosted += sender => answer += "onPosted";
+		facebook.onFailed += sender => answer += "onFailed";
+		PlayerLoop.RunFrame();
+		facebook.close();
+		return answer;
 	}
 
 	[Fact]
@@ -80,14 +92,39 @@ public class Tests
 	}
 
 	[Fact]
+	public void PostSendsTheSettingsAndFiresOnPosted()
+	{
+		Facebook facebook = Facebook.create();
+		facebook.post("Caught a grouper");
+		FacebookSettings posted = FacebookFacade.posted;
+		Assert.Equal(new[] { facebook.appID, facebook.imgUrl, facebook.caption, facebook.description, facebook.title, facebook.link, "Caught a grouper" },
+			new[] { posted.appID, posted.imgUrl, posted.caption, posted.description, posted.name, posted.link, posted.message });
+		Assert.Equal("onPosted", Answer(facebook));
+	}
+
+	[Fact]
+	public void FailedPostFiresOnFailed()
+	{
+		Facebook facebook = Facebook.create();
+		facebook.post("Caught a grouper");
+		FacebookFacade.state = 2;
+		Assert.Equal("onFailed", Answer(facebook));
+	}
+
+	[Fact]
 	public void EditorBranchesLogAndReachNoJavaClass()
 	{
 		Application.platform = RuntimePlatform.OSXEditor;
+		string answer = null;
 		string output = Output(() =>
 		{
 			InnerActive.create();
 			InnerActive.show = true;
+			Facebook facebook = Facebook.create();
+			facebook.post("Caught a grouper");
+			answer = Answer(facebook);
 		});
-		Assert.Equal("InnerActive.create()\nInnerActive.show :True\n", output);
+		Assert.Equal("InnerActive.create()\nInnerActive.show :True\nFacebook.post(Caught a grouper)\n", output);
+		Assert.Equal("onPosted", answer);
 	}
 }
