@@ -91,6 +91,7 @@ public class Facebook : MonoBehaviour
 	        	"(Landroid/app/Activity;Lcom/sm/plugins/FacebookSettings;)V");
 	        // call static method Post( currentActivity, settings );
 	        JNI.CallStaticVoidMethod (clsFacebookFacade, Post, currentActivity, objFacebookSettings);
+			JNI.DeleteGlobalRef( settings );
         }
         else
 			Debug.Log (string.Format ("Facebook.post({0})", msg));

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using com.inneractive;
 using com.sm.plugins;
 using UnityEngine;
@@ -99,6 +101,9 @@ public class Tests
 		FacebookSettings posted = FacebookFacade.posted;
 		Assert.Equal(new[] { facebook.appID, facebook.imgUrl, facebook.caption, facebook.description, facebook.title, facebook.link, "Caught a grouper" },
 			new[] { posted.appID, posted.imgUrl, posted.caption, posted.description, posted.name, posted.link, posted.message });
+		// the global ref to the settings is deleted after the post; only the local one stays in the bridge's table
+		List<object> refs = (List<object>)typeof(JNI).GetField("refs", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Assert.Single(refs, held => held == posted);
 		Assert.Equal("onPosted", Answer(facebook));
 	}
 
