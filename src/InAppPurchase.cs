@@ -64,8 +64,7 @@ public class InAppPurchase : MonoBehaviour
         item = sItem;
         useRestore = true;
         GameObject obj = (GameObject)Instantiate(Resources.Load("InAppPurchase"));
-        InAppPurchase iap = (InAppPurchase)obj.GetComponent(typeof(InAppPurchase));
-        return iap;
+        return (InAppPurchase)obj.GetComponent(typeof(InAppPurchase));
     }
 	
 	public static InAppPurchase create(string sItem, bool isRestorable)
@@ -73,8 +72,7 @@ public class InAppPurchase : MonoBehaviour
         item = sItem;
         useRestore = isRestorable;
         GameObject obj = (GameObject)Instantiate(Resources.Load("InAppPurchase"));
-        InAppPurchase iap = (InAppPurchase)obj.GetComponent(typeof(InAppPurchase));
-        return iap;
+        return (InAppPurchase)obj.GetComponent(typeof(InAppPurchase));
     }
     #endregion
 
@@ -118,8 +116,7 @@ public class InAppPurchase : MonoBehaviour
 		Debug.Log ("GetResponseStatus");		
 	
         int GetResponseStatus = JNI.GetMethodID (cls_inAppPurchase, "GetResponseStatus", "()I");
-		int status = JNI.CallIntMethod (inAppPurchase, GetResponseStatus);
-        return status;
+		return JNI.CallIntMethod (inAppPurchase, GetResponseStatus);
 	}
     
 	private void FixedUpdate()
